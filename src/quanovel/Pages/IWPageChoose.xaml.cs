@@ -1,0 +1,10 @@
+namespace quanovel.Pages
+{
+    public partial class IWPageChoose : NCPageBase
+    {
+        public IWPageChoose()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace quanovel.Pages
+{
+    public partial class IWPageComplete : NCPageBase
+    {
+        public IWPageComplete()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace quanovel.Pages
+{
+    public partial class IWPageError : NCPageBase
+    {
+        public IWPageError()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace quanovel.Pages
+{
+    public partial class IWPageLicense : NCPageBase
+    {
+        public IWPageLicense()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

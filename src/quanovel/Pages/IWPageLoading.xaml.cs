@@ -1,0 +1,10 @@
+namespace quanovel.Pages
+{
+    public partial class IWPageLoading : NCPageBase
+    {
+        public IWPageLoading()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

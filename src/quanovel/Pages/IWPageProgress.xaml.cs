@@ -1,0 +1,10 @@
+namespace quanovel.Pages
+{
+    public partial class IWPageProgress : NCPageBase
+    {
+        public IWPageProgress()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
