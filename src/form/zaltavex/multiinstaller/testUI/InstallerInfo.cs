@@ -355,25 +355,28 @@ namespace form.zaltavex.multiinstaller.testUI
 
 
         /// <summary>
-        /// The image paths are plain auto-properties without notification, so bindings only see
-        /// values set before they read them.
+        /// The image paths notify like the other properties, so bindings that read them before
+        /// ShowWindow sets them show the images once they are set.
         /// </summary>
+        string _sideBarImagePath;
         public string SideBarImagePath
         {
-            get;
-            set;
+            get { return _sideBarImagePath; }
+            set { _sideBarImagePath = value; OnPropertiesChanged("SideBarImagePath"); }
         }
 
+        string _topBarImagePath;
         public string TopBarImagePath
         {
-            get;
-            set;
+            get { return _topBarImagePath; }
+            set { _topBarImagePath = value; OnPropertiesChanged("TopBarImagePath"); }
         }
 
+        string _logoImagePath;
         public string LogoImagePath
         {
-            get;
-            set;
+            get { return _logoImagePath; }
+            set { _logoImagePath = value; OnPropertiesChanged("LogoImagePath"); }
         }
     }
 }
