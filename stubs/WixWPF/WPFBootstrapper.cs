@@ -33,6 +33,7 @@ namespace WixWPF
             StartupWindowAttribute startup = (StartupWindowAttribute)Attribute.GetCustomAttribute(Assembly.Load(host.AssemblyName), typeof(StartupWindowAttribute));
             BaseBAWindow window = (BaseBAWindow)Activator.CreateInstance(startup.WindowType);
             window.Bootstrapper = this;
+            int status = 0;
 
             this.DetectBegin += (sender, e) => Forward(window, e, window.OnDetectBegin);
             this.DetectRelatedBundle += (sender, e) => Forward(window, e, window.OnDetectRelatedBundle);
@@ -53,10 +54,12 @@ namespace WixWPF
             this.ExecuteComplete += (sender, e) => Forward(window, e, window.OnExecuteComplete);
             this.Progress += (sender, e) => Forward(window, e, window.OnProgress);
             this.Error += (sender, e) => Forward(window, e, window.OnError);
-            this.ApplyComplete += (sender, e) => Forward(window, e, window.OnApplyComplete);
+            this.ApplyComplete += (sender, e) =>
+            {
+                status = e.Status;
+                Forward(window, e, window.OnApplyComplete);
+            };
 
-            int status = 0;
-            this.ApplyComplete += (sender, e) => status = e.Status;
             DispatcherFrame frame = new DispatcherFrame();
             window.Closed += (sender, e) => frame.Continue = false;
 
