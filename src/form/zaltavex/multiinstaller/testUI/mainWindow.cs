@@ -344,11 +344,10 @@ namespace form.zaltavex.multiinstaller.testUI
                     if (Microsoft.Tools.WindowsInstallerXml.Bootstrapper.InstallMessage.Error == args.Arguments.MessageType ||
                         Microsoft.Tools.WindowsInstallerXml.Bootstrapper.InstallMessage.Warning == args.Arguments.MessageType)
                     {
-                        // DisplayParameters is cast directly to MessageBoxButton, so only values
-                        // that WPF defines are meaningful. The result is always Continue, whatever
-                        // the user picks.
-                        MessageBox.Show(args.Arguments.Message, "", (MessageBoxButton)args.Arguments.DisplayParameters);
-                        args.Arguments.Result = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.Result.Continue;
+                        // DisplayParameters holds the Win32 message box flags: the low four bits
+                        // pick the buttons and the next four the icon. The user's choice is
+                        // returned, its value matching the engine's Result.
+                        args.Arguments.Result = (Microsoft.Tools.WindowsInstallerXml.Bootstrapper.Result)System.Windows.Forms.MessageBox.Show(args.Arguments.Message, "", (System.Windows.Forms.MessageBoxButtons)(args.Arguments.DisplayParameters & 0xF), (System.Windows.Forms.MessageBoxIcon)(args.Arguments.DisplayParameters & 0xF0));
                         // Error and warning messages return early, so they skip the base handler
                         // and the cancel check.
                         return;
@@ -508,7 +507,7 @@ namespace form.zaltavex.multiinstaller.testUI
         public override void OnPlanComplete(WixWPF.WPFBootstrapperEventArgs<Microsoft.Tools.WindowsInstallerXml.Bootstrapper.PlanCompleteEventArgs> args)
         {
             // Apply starts only after a successful plan (status 0 or greater); otherwise the busy
-            // flag is cleared so the user can act again.
+            // flag is cleared, and a failed plan's status moves the window to the failed state.
             if (this.IsValid(args) && 0 <= args.Arguments.Status && null != this.Bootstrapper && null != this.Bootstrapper.Engine)
             {
                 this.SetState(NCBAWixState.PLANNED, args.Arguments.Status);
@@ -516,6 +515,10 @@ namespace form.zaltavex.multiinstaller.testUI
             } else
             {
                 InstallData.IsBusy = false;
+                if (this.IsValid(args))
+                {
+                    this.SetState(NCBAWixState.PLANNED, args.Arguments.Status);
+                }
             }
         }
 
