@@ -13,6 +13,9 @@ namespace form.zaltavex.multiinstaller.testUI
         [DllImport("Shell32.dll", SetLastError = false)]
         static extern int SHGetStockIconInfo(SHSTOCKICONID siid, SHGSI uFlags, ref SHSTOCKICONINFO psii);
 
+        [DllImport("User32.dll", SetLastError = false)]
+        static extern bool DestroyIcon(IntPtr hIcon);
+
         /// <summary>
         /// Asks the shell for the small stock shield icon and wraps its handle as a WPF bitmap.
         /// </summary>
@@ -23,7 +26,10 @@ namespace form.zaltavex.multiinstaller.testUI
             // before the call.
             info.cbSize = (UInt32)Marshal.SizeOf(info);
             SHGetStockIconInfo(SHSTOCKICONID.SIID_SHIELD, SHGSI.SHGSI_ICON | SHGSI.SHGSI_SMALLICON, ref info);
-            return Imaging.CreateBitmapSourceFromHIcon(info.hIcon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            // The bitmap copies the icon, so the shell's handle is released here.
+            BitmapSource icon = Imaging.CreateBitmapSourceFromHIcon(info.hIcon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DestroyIcon(info.hIcon);
+            return icon;
         }
 
         /// <summary>
