@@ -148,8 +148,6 @@ namespace form.zaltavex.multiinstaller.testUI
         {
             // Load metadata from BootstrapperApplicationData.xml it it exists
             this._metadata.LoadCurrentAssembly(this.Bootstrapper);
-            var rm = quanovel.Properties.Resources.ResourceManager;
-            var cult = quanovel.Properties.Resources.Culture;
             Action = this.Bootstrapper.Command.Action;
             plannedAction = LaunchAction.Unknown;
             actualState = NCBAWixState.INITIALIZING;
@@ -253,10 +251,6 @@ namespace form.zaltavex.multiinstaller.testUI
 
         private void OnWindowLoaded(object sender, RoutedEventArgs e)
         {
-            string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string currPath = (Process.GetCurrentProcess().MainModule.FileName);
-            string xmlName = "BootstrapperApplicationData.xml";
-            string fullPath = Path.Combine(Path.GetDirectoryName(currPath), xmlName);
         }
 
         public override void OnApplyComplete(WixWPF.WPFBootstrapperEventArgs<Microsoft.Tools.WindowsInstallerXml.Bootstrapper.ApplyCompleteEventArgs> args)
@@ -693,7 +687,6 @@ namespace form.zaltavex.multiinstaller.testUI
                 if (!string.IsNullOrEmpty(elevatedId))
                 {
                     IntPtr ptr = new WindowInteropHelper(this).Handle;
-                    ptr = (ptr != IntPtr.Zero) ? ptr : IntPtr.Zero;
 
                     // The launch target is set to launch elevated, send it to the engine to process.
                     this.Bootstrapper.Engine.LaunchApprovedExe(ptr, elevatedId, unformattedArgumentsToLaunch, 0);
