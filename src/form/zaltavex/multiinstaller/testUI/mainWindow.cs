@@ -526,7 +526,7 @@ namespace form.zaltavex.multiinstaller.testUI
         {
             InstallData.IsBusy = true;
             Button button = e.OriginalSource as Button;
-            Bootstrapper.LogVerbose(String.Format("OnInstallClick"));
+            Bootstrapper.LogVerbose("OnInstallClick");
             if (null != button && null != Bootstrapper && null != Bootstrapper.Engine)
             {
                 button.IsEnabled = false;
@@ -571,10 +571,10 @@ namespace form.zaltavex.multiinstaller.testUI
         {
             InstallData.IsBusy = true;
             Button button = e.OriginalSource as Button;
-            Bootstrapper.LogVerbose(String.Format("OnUninstallClick"));
+            Bootstrapper.LogVerbose("OnUninstallClick");
             if (null != button && null != Bootstrapper && null != Bootstrapper.Engine)
             {
-                Bootstrapper.LogVerbose(String.Format("OnUninstallClick Start"));
+                Bootstrapper.LogVerbose("OnUninstallClick Start");
                 OnPlan(LaunchAction.Uninstall);
             } else
             {
@@ -586,10 +586,10 @@ namespace form.zaltavex.multiinstaller.testUI
         {
             InstallData.IsBusy = true;
             Button button = e.OriginalSource as Button;
-            Bootstrapper.LogVerbose(String.Format("OnRepairClick"));
+            Bootstrapper.LogVerbose("OnRepairClick");
             if (null != button && null != Bootstrapper && null != Bootstrapper.Engine)
             {
-                Bootstrapper.LogVerbose(String.Format("OnRepairClick Start"));
+                Bootstrapper.LogVerbose("OnRepairClick Start");
                 OnPlan(LaunchAction.Repair);
             }
             else
@@ -603,10 +603,10 @@ namespace form.zaltavex.multiinstaller.testUI
         /// </summary>
         private void OnCancelClick(object sender, RoutedEventArgs e)
         {
-            Bootstrapper.LogVerbose(String.Format("OnCancelClick"));
+            Bootstrapper.LogVerbose("OnCancelClick");
             if (null != Bootstrapper && null != Bootstrapper.Engine)
             {
-                Bootstrapper.LogVerbose(String.Format("OnCancelClick Start"));
+                Bootstrapper.LogVerbose("OnCancelClick Start");
                 this.Close();
             } else
             {
@@ -922,21 +922,21 @@ namespace form.zaltavex.multiinstaller.testUI
                     case NCBAWixState.INITIALIZED:
                         if (LaunchAction.Help == Action)
                         {
-                            InstallData.Message = String.Format("");
+                            InstallData.Message = "";
                             pageId = "view_help";
                         }
                         else
                         {
-                            InstallData.Message = String.Format("Detecting previous installations");
+                            InstallData.Message = "Detecting previous installations";
                             pageId = "view_loading";
                         }
                         break;
                     case NCBAWixState.HELP:
-                        InstallData.Message = String.Format("");
+                        InstallData.Message = "";
                         pageId = "view_help";
                         break;
                     case NCBAWixState.DETECTING:
-                        InstallData.Message = String.Format("Detecting previous installations");
+                        InstallData.Message = "Detecting previous installations";
                         pageId = "view_loading";
                         break;
                     case NCBAWixState.DETECTED:
@@ -947,11 +947,11 @@ namespace form.zaltavex.multiinstaller.testUI
                     case NCBAWixState.CACHED:
                     case NCBAWixState.EXECUTING:
                     case NCBAWixState.EXECUTED:
-                        InstallData.Message = String.Format("{0}", NCWixLocalization.ToString(plannedAction));
+                        InstallData.Message = NCWixLocalization.ToString(plannedAction);
                         pageId = "view_progress";
                         break;
                     default:
-                        InstallData.Message = String.Format("Detecting previous installations");
+                        InstallData.Message = "Detecting previous installations";
                         pageId = "view_loading";
                     break;
                 }
@@ -971,21 +971,21 @@ namespace form.zaltavex.multiinstaller.testUI
                     case NCBAWixState.INITIALIZED:
                         if (LaunchAction.Help == Action)
                         {
-                            InstallData.Message = String.Format("");
+                            InstallData.Message = "";
                             pageId = "view_help";
                         }
                         else
                         {
-                            InstallData.Message = String.Format("Detecting previous installations");
+                            InstallData.Message = "Detecting previous installations";
                             pageId = "view_loading";
                         }
                         break;
                     case NCBAWixState.HELP:
-                        InstallData.Message = String.Format("");
+                        InstallData.Message = "";
                         pageId = "view_help";
                         break;
                     case NCBAWixState.DETECTING:
-                        InstallData.Message = String.Format("Detecting previous installations");
+                        InstallData.Message = "Detecting previous installations";
                         pageId = "view_loading";
                         break;
                     case NCBAWixState.DETECTED:
@@ -994,13 +994,13 @@ namespace form.zaltavex.multiinstaller.testUI
                         switch (Action)
                         {
                             case LaunchAction.Install:
-                                InstallData.Message = String.Format("Welcom to the ZaltaVex suite installer. This installer install ZaltaVex products.");
+                                InstallData.Message = "Welcom to the ZaltaVex suite installer. This installer install ZaltaVex products.";
                                 pageId = "view_install";
                                 break;
                             case LaunchAction.Uninstall:
                             case LaunchAction.Repair:
                             case LaunchAction.Modify:
-                                InstallData.Message = String.Format("Choose action.");
+                                InstallData.Message = "Choose action.";
                                 pageId = "view_repair";
                                 break;
                         }
@@ -1012,7 +1012,7 @@ namespace form.zaltavex.multiinstaller.testUI
                     case NCBAWixState.CACHED:
                     case NCBAWixState.EXECUTING:
                     case NCBAWixState.EXECUTED:
-                        InstallData.Message = String.Format("{0}", NCWixLocalization.ToString(plannedAction));
+                        InstallData.Message = NCWixLocalization.ToString(plannedAction);
                         pageId = "view_progress";
                         break;
                     case NCBAWixState.APPLIED:
