@@ -548,16 +548,16 @@ namespace form.zaltavex.multiinstaller.testUI
                 Bootstrapper.Engine.StringVariables["InstallFolderX86App"] = selectedNormalized;
 
                 Bootstrapper.Engine.NumericVariables["CreateDesktopShortcut"] = InstallData.CreateDesktopIcons ? 1 : 0;
-                foreach (IWFragment binding in InstallData.FragmentsCore.Fragments)
+                foreach (IWFragment fragment in InstallData.FragmentsCore.Fragments)
                 {
                     // One CanInstall_<Id> variable is written per fragment, 1 when selected and 0
                     // otherwise; core and extra fragments share this namespace, so an id present
                     // in both lists keeps the extra value.
-                    Bootstrapper.Engine.NumericVariables["CanInstall_" + binding.Id] = binding.IsSelected ? 1 : 0;
+                    Bootstrapper.Engine.NumericVariables["CanInstall_" + fragment.Id] = fragment.IsSelected ? 1 : 0;
                 }
-                foreach (IWFragment binding in InstallData.FragmentsExtra.Fragments)
+                foreach (IWFragment fragment in InstallData.FragmentsExtra.Fragments)
                 {
-                    Bootstrapper.Engine.NumericVariables["CanInstall_" + binding.Id] = binding.IsSelected ? 1 : 0;
+                    Bootstrapper.Engine.NumericVariables["CanInstall_" + fragment.Id] = fragment.IsSelected ? 1 : 0;
                 }
                 OnPlan(LaunchAction.Install);
                 e.Handled = true;
