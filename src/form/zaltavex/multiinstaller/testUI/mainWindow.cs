@@ -104,7 +104,6 @@ namespace form.zaltavex.multiinstaller.testUI
         public MainWindow()
         {
             this.InitializeComponent();
-            this.Loaded += this.OnWindowLoaded;
             this.Closing += this.OnWindowClosing;
             this.InstallData = new InstallerInfo();
             // navigator
@@ -248,10 +247,6 @@ namespace form.zaltavex.multiinstaller.testUI
             }
         }
 
-
-        private void OnWindowLoaded(object sender, RoutedEventArgs e)
-        {
-        }
 
         public override void OnApplyComplete(WixWPF.WPFBootstrapperEventArgs<Microsoft.Tools.WindowsInstallerXml.Bootstrapper.ApplyCompleteEventArgs> args)
         {
